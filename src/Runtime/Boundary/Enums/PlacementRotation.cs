@@ -1,0 +1,12 @@
+using System;
+
+namespace BoundaryEditorTools.Runtime
+{
+    [Serializable]
+    public enum PlacementRotation
+    {
+        Length,
+        Width,
+        Random,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BoundaryEditorTools.Runtime
+{
+    [Serializable]
+    public enum PrefabColliderAction
+    {
+        Delete,
+        SetToTrigger,
+        None,
+    }
+}

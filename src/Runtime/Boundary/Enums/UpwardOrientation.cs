@@ -1,0 +1,11 @@
+using System;
+
+namespace BoundaryEditorTools.Runtime
+{
+    [Serializable]
+    public enum UpwardOrientation
+    {
+        FollowPath,
+        StraightUp,
+    }
+}
