@@ -151,7 +151,7 @@ namespace BoundaryEditorTools.Runtime
 			int index2 = boundary.Nodes.IndexOf(node2);
 			int useMe = index1 < index2 ? index2 : index1;
 
-			if (index1 == 0 || index2 == boundary.Nodes.Count - 1)
+			if (index1 == 0 && index2 == boundary.Nodes.Count - 1)
 			{
 				AddNode(insertNode);
 			}
