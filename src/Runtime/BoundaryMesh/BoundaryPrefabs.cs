@@ -256,7 +256,7 @@ namespace BoundaryEditorTools.Runtime
 				}
 				Vector3 mid = dir * (nextObj.Value * 0.5f);
 				Vector3 up = boundary.followNodeRotation
-					? FindUpBetweenNodes(node1, node2, Vector3.Distance(startPos, startPos + mid) / trackLength)
+					? FindUpBetweenNodes(node1, node2, Vector3.Distance(nodeOnePos, startPos + mid) / trackLength)
 					: Vector3.up;
 
 				GameObject newObj = PlacePrefab(nextObj.Key, startPos + mid, dir,
