@@ -31,6 +31,13 @@ namespace BoundaryEditorTools.Tests
 			return node;
 		}
 
+		protected void AssertNoMeshComponents()
+		{
+			Assert.That(gameObject.GetComponent<MeshRenderer>(), Is.Null);
+			Assert.That(gameObject.GetComponent<MeshFilter>(), Is.Null);
+			Assert.That(gameObject.GetComponent<MeshCollider>(), Is.Null);
+		}
+
 		protected static void Near(Vector3 expected, Vector3 actual)
 		{
 			Assert.That(Vector3.Distance(expected, actual), Is.LessThan(1e-3f), "expected " + expected + ", was " + actual);

@@ -49,9 +49,7 @@ namespace BoundaryEditorTools.Tests
 			behaviour.Clear();
 			Assert.That(behaviour.NumberOfNodes, Is.EqualTo(0));
 			Assert.That(behaviour.boundary.mesh.vertexCount, Is.EqualTo(0));
-			Assert.That(gameObject.GetComponent<MeshRenderer>(), Is.Null);
-			Assert.That(gameObject.GetComponent<MeshFilter>(), Is.Null);
-			Assert.That(gameObject.GetComponent<MeshCollider>(), Is.Null);
+			AssertNoMeshComponents();
 		}
 	}
 }

@@ -33,9 +33,7 @@ namespace BoundaryEditorTools.Tests
 
 			gameObject.GetComponent<MeshCollider>().enabled = true;
 			behaviour.DestroyMeshComponents();
-			Assert.That(gameObject.GetComponent<MeshRenderer>(), Is.Null);
-			Assert.That(gameObject.GetComponent<MeshFilter>(), Is.Null);
-			Assert.That(gameObject.GetComponent<MeshCollider>(), Is.Null);
+			AssertNoMeshComponents();
 			Assert.That(behaviour.ColliderEnabled, Is.True);
 			behaviour.Save();
 			AssertComponents(true);
