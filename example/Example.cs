@@ -50,7 +50,7 @@ namespace BoundaryEditorTools.Example
 			behaviour.PlacePrefabs();
 
 			Mesh mesh = behaviour.boundary.mesh;
-			Console.WriteLine("Mesh: " + mesh.vertexCount + " vertices, " + mesh.triangles.Length / 3 + " triangles");
+			Console.WriteLine(null == mesh ? "Mesh: none" : "Mesh: " + mesh.vertexCount + " vertices, " + mesh.triangles.Length / 3 + " triangles");
 			MeshRenderer renderer = gameObject.GetComponent<MeshRenderer>();
 			Console.WriteLine("MeshRenderer: enabled " + renderer.enabled + ", material " + renderer.sharedMaterial.name);
 			Console.WriteLine("MeshFilter: mesh " + (gameObject.GetComponent<MeshFilter>().mesh == mesh ? "of the boundary" : "none"));

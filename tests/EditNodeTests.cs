@@ -50,6 +50,13 @@ namespace BoundaryEditorTools.Tests
 			Assert.That(behaviour.NumberOfNodes, Is.EqualTo(0));
 			Assert.That(behaviour.boundary.mesh.vertexCount, Is.EqualTo(0));
 			AssertNoMeshComponents();
+
+			// a boundary that never had a mesh
+			behaviour.boundary = ScriptableObject.CreateInstance<Boundary>();
+			behaviour.AddNode(Node(0, 0, 0));
+			behaviour.Save();
+			behaviour.Clear();
+			AssertNoMeshComponents();
 		}
 	}
 }

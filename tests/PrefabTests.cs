@@ -44,6 +44,13 @@ namespace BoundaryEditorTools.Tests
 			behaviour.PlacePrefabs();
 			Assert.That(first.Any(p => p), Is.False);
 			Assert.That(behaviour.scenePrefabs, Has.Count.EqualTo(12));
+
+			// one node takes a post and no fills
+			behaviour.boundary.Nodes.RemoveRange(1, 2);
+			behaviour.placementType = PrefabPlacementType.PostAndFill;
+			behaviour.boundary.SetWrapped(false);
+			behaviour.PlacePrefabs();
+			Assert.That(behaviour.scenePrefabs.Select(p => p.name + p.transform.position), Is.EqualTo(new[] { "Post 1(Clone)(5.00, 0.00, 0.00)" }));
 		}
 
 		[Test]
@@ -89,6 +96,13 @@ namespace BoundaryEditorTools.Tests
 			float[] heights = behaviour.scenePrefabs.Select(p => (p.transform.rotation * Vector3.up).y).ToArray();
 			Assert.That(heights, Has.Length.EqualTo(4).And.Ordered.Descending.And.All.InRange(0.5f, 1f));
 			Assert.That(heights.Distinct().Count(), Is.EqualTo(4));
+
+			// on a turned boundary they turn with it
+			Vector3[] angles = behaviour.scenePrefabs.Select(p => p.transform.localEulerAngles).ToArray();
+			gameObject.transform.rotation = Quaternion.AngleAxis(90, new Vector3(1, 0, 0));
+			behaviour.PlacePrefabs();
+			for (int i = 0; i < angles.Length; i++)
+				Near(angles[i], behaviour.scenePrefabs[i].transform.localEulerAngles);
 		}
 
 		[Test]
@@ -133,7 +147,7 @@ namespace BoundaryEditorTools.Tests
 				Near(forward, behaviour.scenePrefabs[0].transform.rotation * new Vector3(0, 0, 1));
 			}
 
-			Object.Destroy(ground);
+			Object.DestroyImmediate(ground);
 			behaviour.PlacePrefabs();
 			Assert.That(behaviour.scenePrefabs.All(p => p.transform.position.y - p.transform.position.x / 2 > 2.99f), Is.True);
 			Assert.That(console.ToString(), Does.Contain("[Log] Failed to cast ray calculation on layer 'Terrain'."));

@@ -51,15 +51,16 @@ namespace UnityEngine
 			return (Object)MemberwiseClone();
 		}
 
+		// the stand-in is the editor in edit mode, which refuses Destroy and leaves the object
 		public static void Destroy(Object obj)
 		{
-			obj.destroyed = true;
-			obj.OnDestroy();
+			Debug.LogError("Destroy can't be called in edit mode; use DestroyImmediate.");
 		}
 
 		public static void DestroyImmediate(Object obj)
 		{
-			Destroy(obj);
+			obj.destroyed = true;
+			obj.OnDestroy();
 		}
 
 		internal virtual void OnDestroy() { }

@@ -89,7 +89,8 @@ namespace BoundaryEditorTools.Runtime
 		{
 			Nodes = new List<BoundaryNode>();
 			_vertices = null;
-			mesh.Clear();
+			if (null != mesh)
+				mesh.Clear();
 		}
 
 		public void AddNode(BoundaryNode newNode)

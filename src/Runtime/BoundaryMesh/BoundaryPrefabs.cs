@@ -61,7 +61,7 @@ namespace BoundaryEditorTools.Runtime
 					BoundaryPrefab obj = postPrefabs[randPostIndex];
 
 					Vector3 forward = Vector3.zero;
-					if (null == nextNode)
+					if (null == nextNode && null != prevNode)
 					{
 						forward =
 							(trackBoundaryTransform.TransformPoint(node.position) -
@@ -76,7 +76,7 @@ namespace BoundaryEditorTools.Runtime
 								(trackBoundaryTransform.TransformPoint(node.position) -
 								trackBoundaryTransform.TransformPoint(prevNode.position))).normalized;
 						}
-						else
+						else if (null != nextNode)
 						{
 							forward = (trackBoundaryTransform.TransformPoint(nextNode.position) -
 								trackBoundaryTransform.TransformPoint(node.position)).normalized;
@@ -116,7 +116,7 @@ namespace BoundaryEditorTools.Runtime
 				GameObject obj = trackBoundary.scenePrefabs[i];
 				if (null != obj)
 				{
-					UnityEngine.Object.Destroy(obj);
+					UnityEngine.Object.DestroyImmediate(obj);
 				}
 			}
 			trackBoundary.scenePrefabs.Clear();
@@ -256,7 +256,7 @@ namespace BoundaryEditorTools.Runtime
 				}
 				Vector3 mid = dir * (nextObj.Value * 0.5f);
 				Vector3 up = boundary.followNodeRotation
-					? FindUpBetweenNodes(node1, node2, Vector3.Distance(nodeOnePos, startPos + mid) / trackLength)
+					? boundary.transform.TransformDirection(FindUpBetweenNodes(node1, node2, Vector3.Distance(nodeOnePos, startPos + mid) / trackLength))
 					: Vector3.up;
 
 				GameObject newObj = PlacePrefab(nextObj.Key, startPos + mid, dir,
