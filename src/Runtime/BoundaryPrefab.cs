@@ -14,8 +14,7 @@ namespace BoundaryEditorTools.Runtime
 		{
 			get
 			{
-				var useMe = bounds;
-				return useMe.y * (null != prefabObject ? prefabObject.transform.localScale.y : 1f);
+				return bounds.y * (null != prefabObject ? prefabObject.transform.localScale.y : 1f);
 			}
 		}
 
@@ -23,27 +22,26 @@ namespace BoundaryEditorTools.Runtime
 		{
 			get
 			{
-				var useMe = bounds;
-				var returnMe = 0f;
+				var width = 0f;
 
 				switch (placementRotation)
 				{
 					case PlacementRotation.Length:
-						returnMe = useMe.z * (null != prefabObject ? prefabObject.transform.localScale.z : 1f);
+						width = bounds.z * (null != prefabObject ? prefabObject.transform.localScale.z : 1f);
 						break;
 					case PlacementRotation.Width:
-						returnMe = useMe.x * (null != prefabObject ? prefabObject.transform.localScale.x : 1f);
+						width = bounds.x * (null != prefabObject ? prefabObject.transform.localScale.x : 1f);
 						break;
 					case PlacementRotation.Random:
-						returnMe = Mathf.Max(useMe.z * (null != prefabObject ? prefabObject.transform.localScale.z : 1f),
-							useMe.x * (null != prefabObject ? prefabObject.transform.localScale.x : 1f));
+						width = Mathf.Max(bounds.z * (null != prefabObject ? prefabObject.transform.localScale.z : 1f),
+							bounds.x * (null != prefabObject ? prefabObject.transform.localScale.x : 1f));
 						break;
 					default:
-						returnMe = 1f;
+						width = 1f;
 						break;
 				}
 
-				return returnMe;
+				return width;
 			}
 		}
 

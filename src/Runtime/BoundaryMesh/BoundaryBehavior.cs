@@ -149,7 +149,7 @@ namespace BoundaryEditorTools.Runtime
 		{
 			int index1 = boundary.Nodes.IndexOf(node1);
 			int index2 = boundary.Nodes.IndexOf(node2);
-			int useMe = index1 < index2 ? index2 : index1;
+			int insertIndex = index1 < index2 ? index2 : index1;
 
 			if (index1 == 0 && index2 == boundary.Nodes.Count - 1)
 			{
@@ -157,7 +157,7 @@ namespace BoundaryEditorTools.Runtime
 			}
 			else
 			{
-				boundary.Nodes.Insert(useMe, insertNode);
+				boundary.Nodes.Insert(insertIndex, insertNode);
 				UpdateMesh();
 			}
 		}

@@ -49,9 +49,9 @@ namespace BoundaryEditorTools.Runtime
 			return vertices.ToArray();
 		}
 
-		public static void LoadBoundary(BoundaryBehavior beh, Boundary useMe, string filename)
+		public static void LoadBoundary(BoundaryBehavior beh, Boundary boundary, string filename)
 		{
-			if (null == useMe || filename == null || filename == "")
+			if (null == boundary || filename == null || filename == "")
 			{
 				Debug.LogError("Null boundary object or filename passed to load method.");
 				return;
@@ -59,7 +59,7 @@ namespace BoundaryEditorTools.Runtime
 
 			beh.DestroyMeshComponents();
 			beh.nodeListName = filename;
-			beh.boundary = useMe;
+			beh.boundary = boundary;
 			beh.BuildMeshComponents();
 		}
 

@@ -217,16 +217,16 @@ namespace BoundaryEditorTools.Runtime
 		{
 			List<GameObject> objList = new List<GameObject>();
 
-			OrderedDictionary orderedDictionary = GetPrefabSizes(objs);
+			OrderedDictionary prefabSizes = GetPrefabSizes(objs);
 
 			if (objs == null || objs.Length == 0)
 				return null;
 
-			objList.AddRange(FillBetweenNodes(orderedDictionary, node1, node2, boundary));
+			objList.AddRange(FillBetweenNodes(prefabSizes, node1, node2, boundary));
 			return objList.ToArray();
 		}
 
-		private static IEnumerable<GameObject> FillBetweenNodes(OrderedDictionary orderedDictionary,
+		private static IEnumerable<GameObject> FillBetweenNodes(OrderedDictionary prefabSizes,
 			BoundaryNode node1, BoundaryNode node2,
 			BoundaryBehavior boundary)
 		{
@@ -236,27 +236,27 @@ namespace BoundaryEditorTools.Runtime
 
 			Vector3 startPos = nodeOnePos;
 			var dist = Vector3.Distance(nodeOnePos, nodeTwoPos) - boundary.prefabPadding;
-			var trackLength = dist;
+			var segmentLength = dist;
 			float lengthUsedByObjects = 0;
 			Vector3 dir = (nodeTwoPos - nodeOnePos).normalized;
 
-			var sizedObjsDotNet = ObjectsThatFit(orderedDictionary, dist);
+			var sizedObjs = ObjectsThatFit(prefabSizes, dist);
 
-			while (sizedObjsDotNet.Count > 0)
+			while (sizedObjs.Count > 0)
 			{
 				KeyValuePair<BoundaryPrefab, float> nextObj;
 
 				if (boundary.selectionType == PrefabSelectionType.Random)
 				{
-					nextObj = GetRandomObject(sizedObjsDotNet);
+					nextObj = GetRandomObject(sizedObjs);
 				}
 				else
 				{
-					nextObj = GetLargestObject(sizedObjsDotNet);
+					nextObj = GetLargestObject(sizedObjs);
 				}
 				Vector3 mid = dir * (nextObj.Value * 0.5f);
 				Vector3 up = boundary.followNodeRotation
-					? boundary.transform.TransformDirection(FindUpBetweenNodes(node1, node2, Vector3.Distance(nodeOnePos, startPos + mid) / trackLength))
+					? boundary.transform.TransformDirection(FindUpBetweenNodes(node1, node2, Vector3.Distance(nodeOnePos, startPos + mid) / segmentLength))
 					: Vector3.up;
 
 				GameObject newObj = PlacePrefab(nextObj.Key, startPos + mid, dir,
@@ -268,13 +268,13 @@ namespace BoundaryEditorTools.Runtime
 				objects.Add(newObj);
 				dist -= (nextObj.Value + boundary.prefabPadding);
 				startPos = startPos + dir * nextObj.Value;
-				sizedObjsDotNet = ObjectsThatFit(sizedObjsDotNet, dist);
+				sizedObjs = ObjectsThatFit(sizedObjs, dist);
 				lengthUsedByObjects += nextObj.Value;
 			}
 
 			//Distribute the object across the edge
-			var percentage = ((Vector3.Distance(nodeOnePos, nodeTwoPos) - lengthUsedByObjects) / (objects.Count + 1));
-			EvenlySpaceObjects(objects, percentage, dir);
+			var distanceBetween = ((Vector3.Distance(nodeOnePos, nodeTwoPos) - lengthUsedByObjects) / (objects.Count + 1));
+			EvenlySpaceObjects(objects, distanceBetween, dir);
 			return objects;
 		}
 
@@ -307,54 +307,54 @@ namespace BoundaryEditorTools.Runtime
 			return Vector3.Lerp(yDir1, yDir2, lerp);
 		}
 
-		public static KeyValuePair<BoundaryPrefab, float> GetLargestObject(OrderedDictionary tempDict)
+		public static KeyValuePair<BoundaryPrefab, float> GetLargestObject(OrderedDictionary prefabSizes)
 		{
-			if (null == tempDict || tempDict.Count == 0)
+			if (null == prefabSizes || prefabSizes.Count == 0)
 			{
 				Debug.LogError("Given prefab dictionary is empty/null.");
 				return new KeyValuePair<BoundaryPrefab, float>();
 			}
 
-			var largestObjectIterator =
-				(from DictionaryEntry locItem in tempDict
-				 orderby locItem.Value descending
-				 select locItem).FirstOrDefault();
+			var largestObject =
+				(from DictionaryEntry item in prefabSizes
+				 orderby item.Value descending
+				 select item).FirstOrDefault();
 			return new KeyValuePair<BoundaryPrefab, float>(
-				(BoundaryPrefab)largestObjectIterator.Key,
-				(float)largestObjectIterator.Value);
+				(BoundaryPrefab)largestObject.Key,
+				(float)largestObject.Value);
 		}
 
 		public static void EvenlySpaceObjects(List<GameObject> createdObj, float distanceBetween, Vector3 forward)
 		{
-			var ini = distanceBetween;
+			var offset = distanceBetween;
 			foreach (var o in createdObj)
 			{
-				o.transform.position += forward * ini;
-				ini += distanceBetween;
+				o.transform.position += forward * offset;
+				offset += distanceBetween;
 			}
 		}
 
 		public static OrderedDictionary GetPrefabSizes(BoundaryPrefab[] objs)
 		{
 			OrderedDictionary prefabToWidth = new OrderedDictionary();
-			foreach (BoundaryPrefab locProp in objs)
+			foreach (BoundaryPrefab prefab in objs)
 			{
-				prefabToWidth.Add(locProp, locProp.Width);
+				prefabToWidth.Add(prefab, prefab.Width);
 			}
 			return prefabToWidth;
 		}
 
-		public static List<BoundaryPrefab> GetPrefabsOfType(BoundaryBehavior trackBoundary, PostFillType typ)
+		public static List<BoundaryPrefab> GetPrefabsOfType(BoundaryBehavior trackBoundary, PostFillType type)
 		{
-			List<BoundaryPrefab> useMe = new List<BoundaryPrefab>();
-			foreach (BoundaryPrefab locProp in trackBoundary.boundary.prefabs)
+			List<BoundaryPrefab> prefabsOfType = new List<BoundaryPrefab>();
+			foreach (BoundaryPrefab prefab in trackBoundary.boundary.prefabs)
 			{
-				if (locProp.placementType == typ)
+				if (prefab.placementType == type)
 				{
-					useMe.Add(locProp);
+					prefabsOfType.Add(prefab);
 				}
 			}
-			return useMe;
+			return prefabsOfType;
 		}
 
 		public static OrderedDictionary ObjectsThatFit(OrderedDictionary allObjs, float distance)
