@@ -46,5 +46,5 @@ namespace BoundaryEditorTools.Runtime
 		}
 
 		public GameObject prefabObject;
-	};
+	}
 }

@@ -86,7 +86,7 @@ namespace BoundaryEditorTools.Runtime
 		{
 			get
 			{
-				return "Assets/BoundariesAndPrefabs/Resources/BoundaryData/" + nodeListName + "/" +
+				return BoundaryEngine.NODE_LIST_RESOURCE_ROOT + nodeListName + "/" +
 					   nodeListName + "_Mesh.asset";
 			}
 		}
@@ -188,20 +188,20 @@ namespace BoundaryEditorTools.Runtime
 			// add mesh renderer, filter, and collider
 			meshRenderer = gameObject.GetComponent<MeshRenderer>();
 			if (null == meshRenderer)
-				meshRenderer = gameObject.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
+				meshRenderer = gameObject.AddComponent<MeshRenderer>();
 			meshRenderer.enabled = false;
 
 			//create mesh filter component
 			MeshFilter meshFilter = gameObject.GetComponent<MeshFilter>();
 			if (null == meshFilter)
-				meshFilter = gameObject.AddComponent(typeof(MeshFilter)) as MeshFilter;
+				meshFilter = gameObject.AddComponent<MeshFilter>();
 			meshFilter.mesh = boundary.mesh;
 
 			// create a mesh collider using the track mesh
 			MeshCollider meshCollider = gameObject.GetComponent<MeshCollider>();
 			if (null == meshCollider)
 			{
-				meshCollider = gameObject.AddComponent(typeof(MeshCollider)) as MeshCollider;
+				meshCollider = gameObject.AddComponent<MeshCollider>();
 				meshCollider.enabled = false;
 			}
 			meshCollider.sharedMesh = boundary.mesh;

@@ -7,7 +7,7 @@ namespace BoundaryEditorTools.Runtime
 	{
 		public static Mesh Create(Boundary boundary)
 		{
-			if (boundary.Vertices.Length == 0 || boundary.Vertices.Length < 3)
+			if (boundary.Vertices.Length < 3)
 				return null;
 
 			if (boundary.Vertices.Length % 2 > 0)
@@ -75,7 +75,7 @@ namespace BoundaryEditorTools.Runtime
 
 			if (boundary.ReverseNormals || boundary.TwoSided)
 			{
-				int startIndex = boundary.TwoSided == true ? 0 : triangles.Count;
+				int startIndex = boundary.TwoSided ? 0 : triangles.Count;
 				int vertexStartIndex = verts.Length - 1;
 
 				while (startIndex / 3 < ((verts.Length / 2 - 1) * 2))

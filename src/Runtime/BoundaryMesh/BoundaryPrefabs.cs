@@ -1,4 +1,3 @@
-using BoundaryEditorTools.Runtime;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -148,9 +147,7 @@ namespace BoundaryEditorTools.Runtime
 			}
 
 
-			GameObject newObj = null;
-
-			newObj = UnityEngine.Object.Instantiate(obj.prefabObject) as GameObject;
+			GameObject newObj = UnityEngine.Object.Instantiate(obj.prefabObject);
 			newObj.transform.position = worldPos;
 			newObj.transform.rotation = Quaternion.LookRotation(dir, up);
 
@@ -215,15 +212,12 @@ namespace BoundaryEditorTools.Runtime
 		public static GameObject[] PlacePrefabsBetweenNodes(BoundaryPrefab[] objs,
 			BoundaryNode node1, BoundaryNode node2, BoundaryBehavior boundary)
 		{
-			List<GameObject> objList = new List<GameObject>();
-
 			OrderedDictionary prefabSizes = GetPrefabSizes(objs);
 
 			if (objs == null || objs.Length == 0)
 				return null;
 
-			objList.AddRange(FillBetweenNodes(prefabSizes, node1, node2, boundary));
-			return objList.ToArray();
+			return FillBetweenNodes(prefabSizes, node1, node2, boundary).ToArray();
 		}
 
 		private static IEnumerable<GameObject> FillBetweenNodes(OrderedDictionary prefabSizes,
