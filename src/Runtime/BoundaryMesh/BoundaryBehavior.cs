@@ -197,7 +197,7 @@ namespace BoundaryEditorTools.Runtime
 				meshFilter = gameObject.AddComponent<MeshFilter>();
 			meshFilter.mesh = boundary.mesh;
 
-			// create a mesh collider using the track mesh
+			// create a mesh collider using the boundary mesh
 			MeshCollider meshCollider = gameObject.GetComponent<MeshCollider>();
 			if (null == meshCollider)
 			{
